@@ -1,8 +1,6 @@
 using NorneMex.CST;
 using NorneMex.Formating;
 using NorneMex.Interfaces;
-using NorneMex.PED;
-using NorneMex.Time;
 using NorneMex.UI;
 using NLog;
 using System.Windows;

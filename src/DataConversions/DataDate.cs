@@ -77,7 +77,7 @@ namespace NorneMex.DataConversions
 
         public byte[] setFieldType()
         {
-            return HexNiblleToAsciiByte(BitConverter.GetBytes((short)NorneMex.Formating.Packet.DataType.DATE));
+            return HexNiblleToAsciiByte(BitConverter.GetBytes((short)NorneMex.Formating.Packet.DataType.Date));
         }
 
         public bool checkStringPattern(string text)

@@ -36,7 +36,7 @@ namespace NorneMex.DataConversions
 
         public byte[] setFieldType()
         {
-            return HexNiblleToAsciiByte(BitConverter.GetBytes((short)Packet.DataType.F32));
+            return HexNiblleToAsciiByte(BitConverter.GetBytes((short)Packet.DataType.Float));
         }
 
         public bool checkStringPattern(string text)

@@ -30,7 +30,7 @@ namespace NorneMex.DataConversions
 
         public byte[] setFieldType()
         {
-            return HexNiblleToAsciiByte(BitConverter.GetBytes((short)NorneMex.Formating.Packet.DataType.SN));
+            return HexNiblleToAsciiByte(BitConverter.GetBytes((short)NorneMex.Formating.Packet.DataType.Serial));
         }
 
         public string ToStringRealData(byte[] data)

@@ -30,7 +30,7 @@ namespace NorneMex.DataConversions
 
         public byte[] setFieldType()
         {
-            return HexNiblleToAsciiByte(BitConverter.GetBytes((short)NorneMex.Formating.Packet.DataType.UI16));
+            return HexNiblleToAsciiByte(BitConverter.GetBytes((short)NorneMex.Formating.Packet.DataType.TotalRecNum));
         }
 
         public string ToStringRealData(byte[] data)

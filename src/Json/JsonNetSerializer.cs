@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 using NLog;
 using NLog.Layouts;
 using Newtonsoft.Json.Schema;
-using NorneMex.Properties;
 using System;
 
 namespace NorneMex.Json
