@@ -19,8 +19,14 @@ namespace NorneMex.Tests
     [Collection("Instrument")]
     public class SerialTests
     {
-        private readonly JsonRecord layout = Records.Layout();
-        private PatCommunication pat = PatCommunication.Instance;
+        private readonly JsonRecord layout;
+        private readonly PatCommunication pat = PatCommunication.Instance;
+
+        public SerialTests()
+        {
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            layout = Records.Layout();
+        }
 
         private byte[] image(params Dictionary<string, int>[] records)
         {
@@ -64,25 +70,23 @@ namespace NorneMex.Tests
         [Fact]
         public void Download_decodes_records_and_saves_csv()
         {
-            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-            JsonRecord rec = Records.Layout();
             List<string> csv = new List<string>();
             List<RecordForExcel> excel = new List<RecordForExcel>();
             using (Instrument device = new Instrument(image(Records.Passed, Records.Failed, Records.Usb), 1))
             {
                 Assert.True(pat.openPort(device.portName));
-                int first = Convert.ToInt32(rec.pat_record.record.first_address, 16);
+                int first = Convert.ToInt32(layout.pat_record.record.first_address, 16);
                 for (int i = 0; i < 3; i++)
                 {
-                    Assert.True(pat.DataReceived(read(first + i * rec.pat_record.record.length, Packet.DataType.RAW, rec.pat_record.record.length)));
-                    var record = Records.Read(rec, (byte[])pat.rcv.GetRealData());
+                    Assert.True(pat.DataReceived(read(first + i * layout.pat_record.record.length, Packet.DataType.RAW, layout.pat_record.record.length)));
+                    var record = Records.Read(layout, (byte[])pat.rcv.GetRealData());
                     csv.Add(record.csv);
                     excel.Add(record.excel);
                 }
                 pat.closePort();
             }
             CsvLog.root = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-            new CsvLog().Save(rec.pat_record.csv_order, csv);
+            new CsvLog().Save(layout.pat_record.csv_order, csv);
 
             string[] lines = File.ReadAllLines(Directory.GetFiles(Path.Combine(CsvLog.root, CsvLog.path), "*.csv").Single());
             Directory.Delete(CsvLog.root, true);
