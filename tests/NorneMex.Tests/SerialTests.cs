@@ -21,18 +21,21 @@ namespace NorneMex.Tests
     {
         private readonly JsonRecord layout;
         private readonly PatCommunication pat = PatCommunication.Instance;
+        private readonly int first;
+        private readonly int countAddress;
 
         public SerialTests()
         {
             CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             layout = Records.Layout();
+            first = Convert.ToInt32(layout.pat_record.record.first_address, 16);
+            countAddress = Convert.ToInt32(layout.pat_record.record.total_rec_num_address, 16);
         }
 
         private byte[] image(params Dictionary<string, int>[] records)
         {
-            int first = Convert.ToInt32(layout.pat_record.record.first_address, 16);
             byte[] memory = new byte[first + records.Length * layout.pat_record.record.length];
-            BitConverter.GetBytes((ushort)records.Length).CopyTo(memory, Convert.ToInt32(layout.pat_record.record.total_rec_num_address, 16));
+            BitConverter.GetBytes((ushort)records.Length).CopyTo(memory, countAddress);
             for (int i = 0; i < records.Length; i++)
             {
                 Records.Build(layout, records[i]).CopyTo(memory, first + i * layout.pat_record.record.length);
@@ -45,11 +48,6 @@ namespace NorneMex.Tests
             pat.snd = new ReadMsg();
             pat.next_message = pat.snd.createRead(BitConverter.GetBytes(address), type, len);
             return pat.sndWithRcv(pat.snd.GetBytes());
-        }
-
-        private int countAddress
-        {
-            get { return Convert.ToInt32(layout.pat_record.record.total_rec_num_address, 16); }
         }
 
         [Fact]
@@ -75,7 +73,6 @@ namespace NorneMex.Tests
             using (Instrument device = new Instrument(image(Records.Passed, Records.Failed, Records.Usb), 1))
             {
                 Assert.True(pat.openPort(device.portName));
-                int first = Convert.ToInt32(layout.pat_record.record.first_address, 16);
                 for (int i = 0; i < 3; i++)
                 {
                     Assert.True(pat.DataReceived(read(first + i * layout.pat_record.record.length, Packet.DataType.RAW, layout.pat_record.record.length)));
