@@ -114,8 +114,7 @@ namespace NorneMex.DataConversions
                 return false;
             }
 
-            // Both bounds are exclusive: a date equal to min or max gives false.
-            if (dt_min < dt_input && dt_input < dt_max)
+            if (dt_min <= dt_input && dt_input <= dt_max)
                 return true;
             else
                 return false;

@@ -92,10 +92,12 @@ namespace NorneMex.Json
                     var CABLESest = structureWitChangeFields == null ? null : structureWitChangeFields.section.Where(x => x.label == "CABLE Test result").FirstOrDefault();
                     var CABLEValue = structureWitChangeFields == null ? null : structureWitChangeFields.section.Where(x => x.label == "CABLE Value").FirstOrDefault();
 
-                    if (USBValid.value == "True" && CABLEValid.value == "True")
+                    if (USBValid?.value == "True" && CABLEValid?.value == "True")
                     {
-                        CABLESest.value = "";
-                        CABLEValue.value = "";
+                        if (CABLESest != null)
+                            CABLESest.value = "";
+                        if (CABLEValue != null)
+                            CABLEValue.value = "";
 
                     }
                 }

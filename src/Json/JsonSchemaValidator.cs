@@ -38,7 +38,7 @@ namespace NorneMex.Json
             { 
                 return false;
             }
-            var reader = new StreamReader(jsonPath);
+            using var reader = new StreamReader(jsonPath);
             string myJson = reader.ReadToEnd();
             myschemaJson = myJson;
 

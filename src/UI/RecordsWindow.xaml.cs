@@ -100,6 +100,7 @@ namespace NorneMex.UI
             private ProgressWindow progressWindow;
 
             private Thread newWindowThread;
+            private ManualResetEventSlim pbViewerShown = new ManualResetEventSlim(false);
             private CsvLog log = new CsvLog();
 
             #endregion Private Methods
@@ -555,13 +556,19 @@ namespace NorneMex.UI
             {
                 launchPbViewerThread("Saving data to Excel");
 
-                // The template path is resolved relative to the application folder.
-                Excel excel = new Excel(AppDomain.CurrentDomain.BaseDirectory + template_Eng_Path, 1);
+                Excel excel = null;
+                try
+                {
+                    // The template path is resolved relative to the application folder.
+                    excel = new Excel(AppDomain.CurrentDomain.BaseDirectory + template_Eng_Path, 1);
 
-                excel.SaveRecordListFast(path, excelStrArray, excel_Red_Color_Flag);
-                excel.Dispose();
-
-                closepbViewer(pbViewer);
+                    excel.SaveRecordListFast(path, excelStrArray, excel_Red_Color_Flag);
+                }
+                finally
+                {
+                    excel?.Dispose();
+                    closepbViewer(pbViewer);
+                }
 
                 MessageBox.Show("File " + path + " saved!", "Saved");
             }
@@ -575,7 +582,9 @@ namespace NorneMex.UI
                 newWindowThread = new Thread(() => ThreadStartingPoint(title));
                 newWindowThread.SetApartmentState(ApartmentState.STA);
                 newWindowThread.IsBackground = true;
+                pbViewerShown.Reset();
                 newWindowThread.Start();
+                pbViewerShown.Wait();
             }
 
             private void ThreadStartingPoint(string title)
@@ -584,6 +593,7 @@ namespace NorneMex.UI
                 pbViewer.WindowStartupLocation = WindowStartupLocation.CenterScreen;
                 pbViewer.Title = title;
                 pbViewer.Show();
+                pbViewerShown.Set();
                 Dispatcher.Run();
             }
 
@@ -597,7 +607,7 @@ namespace NorneMex.UI
                     w.Close();
                 else
                     w.Dispatcher.Invoke(DispatcherPriority.Normal, new ThreadStart(w.Close));
-                newWindowThread.Abort();
+                w.Dispatcher.InvokeShutdown();
             }
 
             private void MenuItem_Template_Click(object sender, RoutedEventArgs e)

@@ -199,10 +199,10 @@ namespace NorneMex.Tests
         }
 
         [Fact]
-        public void Date_bounds_are_exclusive_and_number_bounds_inclusive()
+        public void Date_and_number_bounds_are_inclusive()
         {
-            Assert.False(new DataDate().checkMinMax("1.1.2024", "1.1.2024", "1.1.2025"));
-            Assert.True(new DataDate().checkMinMax("2.1.2024", "1.1.2024", "1.1.2025"));
+            Assert.True(new DataDate().checkMinMax("1.1.2024", "1.1.2024", "1.1.2025"));
+            Assert.False(new DataDate().checkMinMax("31.12.2023", "1.1.2024", "1.1.2025"));
             Assert.True(new DataSerial().checkMinMax("10", "1", "10"));
             Assert.False(new DataSerial().checkMinMax("11", "1", "10"));
             Assert.True(new DataTotalRecNum().checkMinMax("1", "1", "10"));
