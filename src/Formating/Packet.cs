@@ -56,7 +56,7 @@ namespace NorneMex.Formating
             setModelProtocol();
 
             //Creates a packet for writting with the corresponding Endians set
-            start[0] = 83; // S
+            start[0] = (byte)PacketFields.Start;
             command[0] = (byte)packetType;
 
             Array.Copy(adr, 0, this.address, 0, this.address.Length);
@@ -80,8 +80,8 @@ namespace NorneMex.Formating
             // since all of them are summed; end is not summed, so it may come after.
             insertChecksum();
 
-            end[0] = 13; // CR
-            end[1] = 10; // LF
+            end[0] = (byte)PacketFields.EndCR;
+            end[1] = (byte)PacketFields.EndLF;
 
             byte[] p = getBytes();
             // The last two bytes (CR LF) are left out of the ASCII text.
@@ -98,7 +98,7 @@ namespace NorneMex.Formating
             setModelProtocol();
 
             //Creates a packet for reading with the corresponding Endians set
-            start[0] = 83; // S
+            start[0] = (byte)PacketFields.Start;
             command[0] = (byte)packetType;
 
             Array.Copy(adr, 0, this.address, 0, this.address.Length);
@@ -116,8 +116,8 @@ namespace NorneMex.Formating
 
             insertChecksum();
 
-            end[0] = 13; // CR
-            end[1] = 10; // LF
+            end[0] = (byte)PacketFields.EndCR;
+            end[1] = (byte)PacketFields.EndLF;
 
             byte[] p = getBytes();
             logger.Debug("Created TX packet: " + BitConverter.ToString(p) + " ASCII: " + Encoding.ASCII.GetString(p, 0, p.Length - 2));
@@ -186,7 +186,7 @@ namespace NorneMex.Formating
 
         public bool IsStartEnd()
         {
-            return (start[0] == 83 && end[0] == 13 && end[1] == 10);
+            return (start[0] == (byte)PacketFields.Start && end[0] == (byte)PacketFields.EndCR && end[1] == (byte)PacketFields.EndLF);
         }
 
         public byte[] calcChecksum()
