@@ -8,7 +8,7 @@ using System.Windows;
 namespace NorneMex
 {
     /// <summary>
-    /// Interaction logic for app1.xaml
+    /// Interaction logic for App.xaml
     /// </summary>
     public partial class App : Application
     {
