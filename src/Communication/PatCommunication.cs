@@ -97,7 +97,7 @@ namespace NorneMex.Communication
                 response = Packet.PacketType.WriteResponse;
             }
             rcv.SetPacket(packet);
-            return packet.IsStartEnd() && packet.checkCheksum() && packet.IsCommand(response);
+            return packet.IsStartEnd() && packet.checkChecksum() && packet.IsCommand(response);
         }
 
         public void discardPortBytes()

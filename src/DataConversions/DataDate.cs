@@ -72,12 +72,12 @@ namespace NorneMex.DataConversions
             this.month = month;
             this.year = year;
 
-            return HexNiblleToAsciiByte(BitConverter.GetBytes((UInt16)date));
+            return HexNibbleToAsciiByte(BitConverter.GetBytes((UInt16)date));
         }
 
         public byte[] setFieldType()
         {
-            return HexNiblleToAsciiByte(BitConverter.GetBytes((short)NorneMex.Formating.Packet.DataType.Date));
+            return HexNibbleToAsciiByte(BitConverter.GetBytes((short)NorneMex.Formating.Packet.DataType.Date));
         }
 
         public bool checkStringPattern(string text)

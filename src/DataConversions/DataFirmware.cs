@@ -38,7 +38,7 @@ namespace NorneMex.DataConversions
 
         public byte[] setFieldType()
         {
-            return Packet.HexNiblleToAsciiByte(BitConverter.GetBytes((short)Packet.DataType.Firmware));
+            return Packet.HexNibbleToAsciiByte(BitConverter.GetBytes((short)Packet.DataType.Firmware));
         }
 
         public bool checkStringPattern(string text)

@@ -31,12 +31,12 @@ namespace NorneMex.DataConversions
 
         public byte[] setFieldData(string strData)
         {
-            return HexNiblleToAsciiByte(BitConverter.GetBytes(Convert.ToSingle(strData))); //shouldnt use ToXXX
+            return HexNibbleToAsciiByte(BitConverter.GetBytes(Convert.ToSingle(strData))); //shouldnt use ToXXX
         }
 
         public byte[] setFieldType()
         {
-            return HexNiblleToAsciiByte(BitConverter.GetBytes((short)Packet.DataType.Float));
+            return HexNibbleToAsciiByte(BitConverter.GetBytes((short)Packet.DataType.Float));
         }
 
         public bool checkStringPattern(string text)

@@ -35,12 +35,12 @@ namespace NorneMex.DataConversions
 
         public byte[] setFieldData(string strData)
         {
-            return HexNiblleToAsciiByte(HexStringToBytes(strData));
+            return HexNibbleToAsciiByte(HexStringToBytes(strData));
         }
 
         public byte[] setFieldType()
         {
-            return HexNiblleToAsciiByte(new byte[] { (byte)DataType.RAW, (byte)len });
+            return HexNibbleToAsciiByte(new byte[] { (byte)DataType.RAW, (byte)len });
         }
 
         public bool checkStringPattern(string text)

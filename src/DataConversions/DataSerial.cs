@@ -25,12 +25,12 @@ namespace NorneMex.DataConversions
 
         public byte[] setFieldData(string strData)
         {
-            return HexNiblleToAsciiByte(BitConverter.GetBytes(Convert.ToInt32(strData))); //shouldnt use ToXXX
+            return HexNibbleToAsciiByte(BitConverter.GetBytes(Convert.ToInt32(strData))); //shouldnt use ToXXX
         }
 
         public byte[] setFieldType()
         {
-            return HexNiblleToAsciiByte(BitConverter.GetBytes((short)NorneMex.Formating.Packet.DataType.Serial));
+            return HexNibbleToAsciiByte(BitConverter.GetBytes((short)NorneMex.Formating.Packet.DataType.Serial));
         }
 
         public string ToStringRealData(byte[] data)

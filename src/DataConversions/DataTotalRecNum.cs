@@ -24,13 +24,13 @@ namespace NorneMex.DataConversions
 
         public byte[] setFieldData(string strData)
         {
-            return HexNiblleToAsciiByte(BitConverter.GetBytes(Convert.ToUInt16(strData))); //shouldnt use ToXXX
+            return HexNibbleToAsciiByte(BitConverter.GetBytes(Convert.ToUInt16(strData))); //shouldnt use ToXXX
         }
 
 
         public byte[] setFieldType()
         {
-            return HexNiblleToAsciiByte(BitConverter.GetBytes((short)NorneMex.Formating.Packet.DataType.TotalRecNum));
+            return HexNibbleToAsciiByte(BitConverter.GetBytes((short)NorneMex.Formating.Packet.DataType.TotalRecNum));
         }
 
         public string ToStringRealData(byte[] data)

@@ -128,7 +128,7 @@ namespace NorneMex.Formating
         /// Parses a reply: header fields at fixed offsets from the front, checksum and end from the
         /// back, and whatever lies between is data or acknowledge. Needs at least 28 bytes or the
         /// copies throw. Start, end and checksum are not checked here; callers use IsStartEnd and
-        /// checkCheksum. The received id replaces the configured one, but ChecksumToAdd still comes
+        /// checkChecksum. The received id replaces the configured one, but ChecksumToAdd still comes
         /// from settings.
         /// </summary>
         public Packet(byte[] packet)
@@ -222,7 +222,7 @@ namespace NorneMex.Formating
             // The Int16 cast keeps only the low 16 bits, and GetBytes gives them low byte first on
             // a little-endian machine, then four hex characters. Example: a sum of 419 (0x01A3)
             // becomes "A301".
-            return HexNiblleToAsciiByte(BitConverter.GetBytes((Int16)cumulative));
+            return HexNibbleToAsciiByte(BitConverter.GetBytes((Int16)cumulative));
         }
 
         public void insertChecksum()
@@ -230,7 +230,7 @@ namespace NorneMex.Formating
             Array.Copy(calcChecksum(), this.checksum, this.checksum.Length);
         }
 
-        public bool checkCheksum()
+        public bool checkChecksum()
         {
             bool retVal = true;
             // On a built frame this matches unless a field changed after construction; on a parsed
@@ -251,7 +251,7 @@ namespace NorneMex.Formating
         {
             // Throws if data is null. The int count gives 8 hex characters: 6 data characters give
             // 3, so "03000000".
-            return HexNiblleToAsciiByte(BitConverter.GetBytes(data.Length / 2));
+            return HexNibbleToAsciiByte(BitConverter.GetBytes(data.Length / 2));
         }
 
         public byte[] getBytes()
@@ -373,7 +373,7 @@ namespace NorneMex.Formating
 
 
         // Each input byte becomes two ASCII hex characters
-        public static byte[] HexNiblleToAsciiByte(byte[] input)
+        public static byte[] HexNibbleToAsciiByte(byte[] input)
         {
             // Example: {0x1F, 0x02} gives "1F02", the bytes 0x31 0x46 0x30 0x32; letters are upper
             // case. Empty input gives an empty array.
@@ -388,7 +388,7 @@ namespace NorneMex.Formating
 
 
         /// <summary>
-        /// Inverse of HexNiblleToAsciiByte. Input must be even-length hex text; an odd length makes
+        /// Inverse of HexNibbleToAsciiByte. Input must be even-length hex text; an odd length makes
         /// the last Substring throw.
         /// </summary>
         public static byte[] AsciiByteToHexNibble(byte[] input)
@@ -437,32 +437,32 @@ namespace NorneMex.Formating
                     this.ChecksumToAdd = this.PAT_OEM_CRC_ID;
                     // The uint goes out low byte first on a little-endian machine, so an id of
                     // 0x01 becomes "01000000".
-                    this.id = HexNiblleToAsciiByte(BitConverter.GetBytes(this.PAT_H_0_ID));    //Nibblle separation due to Endianness
+                    this.id = HexNibbleToAsciiByte(BitConverter.GetBytes(this.PAT_H_0_ID));    //Nibble separation due to Endianness
                     break;
 
                 case App.PAT_Model.E_1:
                     this.ChecksumToAdd = this.PAT_OEM_CRC_ID;
-                    this.id = HexNiblleToAsciiByte(BitConverter.GetBytes(this.PAT_E_1_ID));    //Nibblle separation due to Endianness
+                    this.id = HexNibbleToAsciiByte(BitConverter.GetBytes(this.PAT_E_1_ID));    //Nibble separation due to Endianness
                     break;
 
                 case App.PAT_Model.T_2:
                     this.ChecksumToAdd = this.PAT_OEM_CRC_ID;
-                    this.id = HexNiblleToAsciiByte(BitConverter.GetBytes(this.PAT_T_2_ID));    //Nibblle separation due to Endianness
+                    this.id = HexNibbleToAsciiByte(BitConverter.GetBytes(this.PAT_T_2_ID));    //Nibble separation due to Endianness
                     break;
 
                 case App.PAT_Model.P_3:
                     this.ChecksumToAdd = this.PAT_OEM_CRC_ID;
-                    this.id = HexNiblleToAsciiByte(BitConverter.GetBytes(this.PAT_P_3_ID));    //Nibblle separation due to Endianness
+                    this.id = HexNibbleToAsciiByte(BitConverter.GetBytes(this.PAT_P_3_ID));    //Nibble separation due to Endianness
                     break;
 
                 case App.PAT_Model.W_4:
                     this.ChecksumToAdd = this.PAT_OEM_CRC_ID;
-                    this.id = HexNiblleToAsciiByte(BitConverter.GetBytes(this.PAT_W_4_ID));    //Nibblle separation due to Endianness
+                    this.id = HexNibbleToAsciiByte(BitConverter.GetBytes(this.PAT_W_4_ID));    //Nibble separation due to Endianness
                     break;
 
                 case App.PAT_Model.C_F:
                     this.ChecksumToAdd = this.PAT_CO_F_CRC_ID;
-                    this.id = HexNiblleToAsciiByte(BitConverter.GetBytes(this.PAT_C_F_ID));    //Nibblle separation due to Endianness
+                    this.id = HexNibbleToAsciiByte(BitConverter.GetBytes(this.PAT_C_F_ID));    //Nibble separation due to Endianness
                     break;
 
                 default:

@@ -13,10 +13,10 @@ namespace NorneMex.Formating
         /// </summary>
         public override Packet.PacketType createRead(byte[] hexAddress, Packet.DataType type, int lenRAW)
         {
-            byte[] secondArg = Packet.HexNiblleToAsciiByte(hexAddress);
+            byte[] asciiAddress = Packet.HexNibbleToAsciiByte(hexAddress);
             byte[] ExtractedHexType = FactoryType.CreateType( type, lenRAW ).setFieldType();
 
-            this.m_packet = new Packet(Packet.PacketType.Read, secondArg, ExtractedHexType);
+            this.m_packet = new Packet(Packet.PacketType.Read, asciiAddress, ExtractedHexType);
             return Packet.PacketType.Read;
         }
 
@@ -38,7 +38,7 @@ namespace NorneMex.Formating
             bool retValue = false;
             bool startEndOk = m_packet.IsStartEnd();
             bool cmdOk = m_packet.IsCommand(Packet.PacketType.Read);
-            bool checksumOk = m_packet.checkCheksum();
+            bool checksumOk = m_packet.checkChecksum();
             retValue = startEndOk && cmdOk && checksumOk;
             return retValue;
         }

@@ -18,31 +18,31 @@ namespace NorneMex.Formating
         /// </summary>
         public override Packet.PacketType createWrite(byte[] hexAddress, Packet.DataType type, byte[] hexData)
         {
-            byte[] secondArg1 = Packet.HexNiblleToAsciiByte(hexAddress);
-            byte[] secondArg2 = Packet.HexNiblleToAsciiByte(hexData);
+            byte[] asciiAddress = Packet.HexNibbleToAsciiByte(hexAddress);
+            byte[] asciiData = Packet.HexNibbleToAsciiByte(hexData);
             byte[] ExtractedHexType = FactoryType.CreateType(type, hexData.Length).setFieldType();
 
-            this.m_packet = new Packet(Packet.PacketType.Write, secondArg1, ExtractedHexType, secondArg2);
+            this.m_packet = new Packet(Packet.PacketType.Write, asciiAddress, ExtractedHexType, asciiData);
             return Packet.PacketType.Write;
         }
 
         public override Packet.PacketType createWrite(byte[] hexAddress, Packet.DataType type, string strData)
         {
-            byte[] secondArg1 = Packet.HexNiblleToAsciiByte(hexAddress);
+            byte[] asciiAddress = Packet.HexNibbleToAsciiByte(hexAddress);
             // Two hex characters per byte, so an 8-character string gives 4.
             int len = strData.Length / 2;                                //(Length of extraData string was incomplete. float 65500 only filled 1/4 of string)
        
-            IfType Type = (FactoryType.CreateType(type, len));
-            byte[] ExtractedHexType = Type.setFieldType();
-            byte[] secondArg2 = Type.setFieldData(strData);
+            IfType fieldType = (FactoryType.CreateType(type, len));
+            byte[] ExtractedHexType = fieldType.setFieldType();
+            byte[] asciiData = fieldType.setFieldData(strData);
 
-            this.m_packet = new Packet(Packet.PacketType.Write, secondArg1, ExtractedHexType, secondArg2);
+            this.m_packet = new Packet(Packet.PacketType.Write, asciiAddress, ExtractedHexType, asciiData);
             
             return Packet.PacketType.Write;
         }
 
         /// <summary>
-        /// All four checks must pass. checkCheksum recomputes from the stored fields, so a packet
+        /// All four checks must pass. checkChecksum recomputes from the stored fields, so a packet
         /// changed after construction fails.
         /// </summary>
         public override bool IsOk()
@@ -51,7 +51,7 @@ namespace NorneMex.Formating
             bool lenOk = checkLengthOfData();
             bool startEndOk = m_packet.IsStartEnd();
             bool cmdOk = m_packet.IsCommand(Packet.PacketType.Write);
-            bool checksumOk = m_packet.checkCheksum();
+            bool checksumOk = m_packet.checkChecksum();
             retValue = startEndOk && cmdOk && checksumOk && lenOk;
             return retValue;
         }

@@ -27,8 +27,8 @@ namespace NorneMex.Json
                 // that layouts reading it see this device.
                 NLog.LogManager.Configuration.Variables[id_name] = (SimpleLayout)deviceId;
                 //serialize to JSON and write it in json file 
-                string stt = Newtonsoft.Json.JsonConvert.SerializeObject(value, Formatting.Indented);
-                loggerJson.Info(stt);
+                string json = Newtonsoft.Json.JsonConvert.SerializeObject(value, Formatting.Indented);
+                loggerJson.Info(json);
             }
             catch (Exception ex)
             {
@@ -52,19 +52,19 @@ namespace NorneMex.Json
 
                 NLog.LogManager.Configuration.Variables[id_name] = (SimpleLayout)deviceId;
                 //serialize to JSON and write it in json file 
-                string stt = Newtonsoft.Json.JsonConvert.SerializeObject(value, Formatting.Indented);
+                string json = Newtonsoft.Json.JsonConvert.SerializeObject(value, Formatting.Indented);
                 // The entry is logged before validation, so it is written even when validation
                 // returns false.
-                loggerJsonRecords.Info(stt);
+                loggerJsonRecords.Info(json);
 
 
                 // VALIDATION OF JSON FILE via schema
-                JsonSchemaValidator jsonSchemaValidation = new JsonSchemaValidator(stt);
-                ValidateResponse ressponse = jsonSchemaValidation.Validate();
+                JsonSchemaValidator jsonSchemaValidation = new JsonSchemaValidator(json);
+                ValidateResponse response = jsonSchemaValidation.Validate();
 
-                if (!ressponse.Valid)
+                if (!response.Valid)
                 {
-                    foreach (ValidationError error in ressponse.Errors)
+                    foreach (ValidationError error in response.Errors)
                     {
                         // Schema errors go only to NLog's internal log, not to the normal targets.
                         NLog.Common.InternalLogger.Error(error.Message, "Error with JSON records serialization");

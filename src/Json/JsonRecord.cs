@@ -84,18 +84,18 @@ namespace NorneMex.Json
                 string selectedTestStep = pat_record.record.structures.Where(x => x.validate_on == "").FirstOrDefault().section.Where(x => x.type == FactoryRecordType.DataRecType.DUT_TYPE).FirstOrDefault().value;
                 if(selectedTestStep == "USB")
                 {
-                    Structure structureWitChangeFields = pat_record.record.structures.Where(x => x.validate_on == "CABLE Test Valid").FirstOrDefault();
+                    Structure structureWithChangeFields = pat_record.record.structures.Where(x => x.validate_on == "CABLE Test Valid").FirstOrDefault();
 
-                    var USBValid = structureWitChangeFields == null ? null : structureWitChangeFields.section.Where(x => x.label == "USB Test Valid").FirstOrDefault();
-                    var USBTestResult = structureWitChangeFields == null ? null : structureWitChangeFields.section.Where(x => x.label == "USB Test result").FirstOrDefault();
-                    var CABLEValid = structureWitChangeFields == null ? null : structureWitChangeFields.section.Where(x => x.label == "CABLE Test Valid").FirstOrDefault();
-                    var CABLESest = structureWitChangeFields == null ? null : structureWitChangeFields.section.Where(x => x.label == "CABLE Test result").FirstOrDefault();
-                    var CABLEValue = structureWitChangeFields == null ? null : structureWitChangeFields.section.Where(x => x.label == "CABLE Value").FirstOrDefault();
+                    var USBValid = structureWithChangeFields == null ? null : structureWithChangeFields.section.Where(x => x.label == "USB Test Valid").FirstOrDefault();
+                    var USBTestResult = structureWithChangeFields == null ? null : structureWithChangeFields.section.Where(x => x.label == "USB Test result").FirstOrDefault();
+                    var CABLEValid = structureWithChangeFields == null ? null : structureWithChangeFields.section.Where(x => x.label == "CABLE Test Valid").FirstOrDefault();
+                    var CABLETestResult = structureWithChangeFields == null ? null : structureWithChangeFields.section.Where(x => x.label == "CABLE Test result").FirstOrDefault();
+                    var CABLEValue = structureWithChangeFields == null ? null : structureWithChangeFields.section.Where(x => x.label == "CABLE Value").FirstOrDefault();
 
                     if (USBValid?.value == "True" && CABLEValid?.value == "True")
                     {
-                        if (CABLESest != null)
-                            CABLESest.value = "";
+                        if (CABLETestResult != null)
+                            CABLETestResult.value = "";
                         if (CABLEValue != null)
                             CABLEValue.value = "";
 
@@ -103,9 +103,9 @@ namespace NorneMex.Json
                 }
                 else if(selectedTestStep == "Cable")
                 {
-                    Structure structureWitChangeFields = pat_record.record.structures.Where(x => x.validate_on == "CABLE Test Valid").FirstOrDefault();
+                    Structure structureWithChangeFields = pat_record.record.structures.Where(x => x.validate_on == "CABLE Test Valid").FirstOrDefault();
 
-                    var USBTestResult = structureWitChangeFields == null ? null : structureWitChangeFields.section.Where(x => x.label == "USB Test result").FirstOrDefault();
+                    var USBTestResult = structureWithChangeFields == null ? null : structureWithChangeFields.section.Where(x => x.label == "USB Test result").FirstOrDefault();
                     if (USBTestResult != null)
                     {
                         USBTestResult.value = "";
@@ -118,7 +118,7 @@ namespace NorneMex.Json
 
         /// <summary>
         /// Non-empty TEST_RES values become "Yes" for "PASS" and "No" for anything else. Empty
-        /// results stay empty, which getJsonMeauserement relies on to skip steps.
+        /// results stay empty, which getJsonMeasurement relies on to skip steps.
         /// </summary>
         public void Check_PassFail()
         {
@@ -257,7 +257,7 @@ namespace NorneMex.Json
         /// Builds the JSON measurement in json_order order. Each label is resolved against the
         /// first structure that matches it.
         /// </summary>
-        public Measurement getJsonMeauserement()
+        public Measurement getJsonMeasurement()
         {
             Measurement measure = new Measurement();
             bool break_double = false;

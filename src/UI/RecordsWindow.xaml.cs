@@ -399,7 +399,7 @@ namespace NorneMex.UI
 
                         if (createJsonLogOfRecords)
                         {
-                            jsonLog.measuerements.Add(jsonFileRec.getJsonMeauserement());
+                            jsonLog.measuerements.Add(jsonFileRec.getJsonMeasurement());
                         }
 
                         // The pass/fail check runs after the CSV line and Json measurement are

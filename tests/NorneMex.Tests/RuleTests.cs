@@ -146,9 +146,9 @@ namespace NorneMex.Tests
 
             Assert.Equal("00010000", Encoding.ASCII.GetString(packet.getAddress()));
             Assert.Equal("000E", Encoding.ASCII.GetString(packet.getDataType()));
-            Assert.True(packet.checkCheksum());
+            Assert.True(packet.checkChecksum());
             frame[12] ^= 1;
-            Assert.False(new Packet(frame).checkCheksum());
+            Assert.False(new Packet(frame).checkChecksum());
         }
 
         [Fact]
