@@ -45,7 +45,7 @@ namespace NorneMex.DataConversions
         public object getRealData(byte[] data)
         {
             date = BitConverter.ToUInt16(AsciiByteToHexNibble(data), 0); //shouldnt use ToXXX
-            int day = (this.day);
+            int day = this.day;
             int month = this.month;
             int year = this.year + 2000;
 
@@ -72,12 +72,12 @@ namespace NorneMex.DataConversions
             this.month = month;
             this.year = year;
 
-            return HexNibbleToAsciiByte(BitConverter.GetBytes((UInt16)date));
+            return HexNibbleToAsciiByte(BitConverter.GetBytes(date));
         }
 
         public byte[] setFieldType()
         {
-            return HexNibbleToAsciiByte(BitConverter.GetBytes((short)NorneMex.Formating.Packet.DataType.Date));
+            return HexNibbleToAsciiByte(BitConverter.GetBytes((short)DataType.Date));
         }
 
         public bool checkStringPattern(string text)

@@ -20,8 +20,7 @@ namespace NorneMex.DataConversions
 
         public object getRealData(byte[] data)
         { 
-            string str = System.Text.Encoding.ASCII.GetString(data);
-            return str;
+            return Encoding.ASCII.GetString(data);
         }
 
         public string ToStringRealData(byte[] data)
@@ -33,7 +32,7 @@ namespace NorneMex.DataConversions
         public byte[] setFieldData(string strData)
         {
             // One byte per character, not padded or cut to 4. Non-ASCII characters become '?'.
-            return System.Text.Encoding.ASCII.GetBytes(strData);
+            return Encoding.ASCII.GetBytes(strData);
         }
 
         public byte[] setFieldType()

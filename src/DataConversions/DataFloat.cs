@@ -21,7 +21,7 @@ namespace NorneMex.DataConversions
 
         public object getRealData(byte[] data)
         {
-            return (BitConverter.ToSingle(AsciiByteToHexNibble(data), 0)); //shouldnt use ToXXX
+            return BitConverter.ToSingle(AsciiByteToHexNibble(data), 0); //shouldnt use ToXXX
         }
 
         public string ToStringRealData(byte[] data)
@@ -36,7 +36,7 @@ namespace NorneMex.DataConversions
 
         public byte[] setFieldType()
         {
-            return HexNibbleToAsciiByte(BitConverter.GetBytes((short)Packet.DataType.Float));
+            return HexNibbleToAsciiByte(BitConverter.GetBytes((short)DataType.Float));
         }
 
         public bool checkStringPattern(string text)

@@ -30,7 +30,7 @@ namespace NorneMex.DataConversions
 
         public byte[] setFieldType()
         {
-            return HexNibbleToAsciiByte(BitConverter.GetBytes((short)NorneMex.Formating.Packet.DataType.Serial));
+            return HexNibbleToAsciiByte(BitConverter.GetBytes((short)DataType.Serial));
         }
 
         public string ToStringRealData(byte[] data)

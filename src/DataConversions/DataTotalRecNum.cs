@@ -30,7 +30,7 @@ namespace NorneMex.DataConversions
 
         public byte[] setFieldType()
         {
-            return HexNibbleToAsciiByte(BitConverter.GetBytes((short)NorneMex.Formating.Packet.DataType.TotalRecNum));
+            return HexNibbleToAsciiByte(BitConverter.GetBytes((short)DataType.TotalRecNum));
         }
 
         public string ToStringRealData(byte[] data)

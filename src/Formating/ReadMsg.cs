@@ -1,7 +1,6 @@
 using NorneMex.Interfaces;
 using NorneMex.DataConversions;
 using System;
-using NorneMex.Formating;
 
 namespace NorneMex.Formating
 {
@@ -35,12 +34,10 @@ namespace NorneMex.Formating
         /// </summary>
         public override bool IsOk()
         {
-            bool retValue = false;
             bool startEndOk = m_packet.IsStartEnd();
             bool cmdOk = m_packet.IsCommand(Packet.PacketType.Read);
             bool checksumOk = m_packet.checkChecksum();
-            retValue = startEndOk && cmdOk && checksumOk;
-            return retValue;
+            return startEndOk && cmdOk && checksumOk;
         }
     }
 }

@@ -1,7 +1,6 @@
 using NorneMex.Interfaces;
 using NorneMex.DataConversions;
 using System;
-using NorneMex.Formating;
 
 namespace NorneMex.Formating
 {
@@ -32,7 +31,7 @@ namespace NorneMex.Formating
             // Two hex characters per byte, so an 8-character string gives 4.
             int len = strData.Length / 2;                                //(Length of extraData string was incomplete. float 65500 only filled 1/4 of string)
        
-            IfType fieldType = (FactoryType.CreateType(type, len));
+            IfType fieldType = FactoryType.CreateType(type, len);
             byte[] ExtractedHexType = fieldType.setFieldType();
             byte[] asciiData = fieldType.setFieldData(strData);
 
@@ -47,13 +46,11 @@ namespace NorneMex.Formating
         /// </summary>
         public override bool IsOk()
         {
-            bool retValue = false;
             bool lenOk = checkLengthOfData();
             bool startEndOk = m_packet.IsStartEnd();
             bool cmdOk = m_packet.IsCommand(Packet.PacketType.Write);
             bool checksumOk = m_packet.checkChecksum();
-            retValue = startEndOk && cmdOk && checksumOk && lenOk;
-            return retValue;
+            return startEndOk && cmdOk && checksumOk && lenOk;
         }
     }
 }

@@ -39,8 +39,7 @@ namespace NorneMex.Json
                 return false;
             }
             using var reader = new StreamReader(jsonPath);
-            string myJson = reader.ReadToEnd();
-            myschemaJson = myJson;
+            myschemaJson = reader.ReadToEnd();
 
             return true;
         }

@@ -12,18 +12,18 @@ namespace NorneMex.RecordTypes
 
         int day
         {
-            get { return (ushort)(date & mask1); }
+            get { return date & mask1; }
             set { date = (ushort)((date & ~mask1) | value); }
         }
         int month
         {
-            get { return (ushort)((date & mask2) >> 5); }
+            get { return (date & mask2) >> 5; }
             set { date = (ushort)((date & ~mask2) | (value << 5)); }
         }
         int year
         {
             // Example: 0x2A6F gives day 15, month 3, year 21, which prints as "15.3.2021".
-            get { return (ushort)((date & mask3) >> 9); }
+            get { return (date & mask3) >> 9; }
             set { date = (ushort)((date & ~mask3) | (value << 9)); }
         }
 

@@ -133,7 +133,7 @@ namespace NorneMex.UI
                 bool res = PatCommunication.Instance.IsPortOpen(); //returns true if port is open
                 if (!res)
                 {
-                    res = PatCommunication.Instance.openPort((string)cmbCom.Text);
+                    res = PatCommunication.Instance.openPort(cmbCom.Text);
                 }
 
                 if (res)
