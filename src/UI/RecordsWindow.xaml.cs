@@ -48,10 +48,6 @@ namespace NorneMex.UI
             /// </summary>
             private string resourceName = "NorneMex.Json.Data_Logger.json";
 
-            #endregion
-
-            #region Properties
-
             /// <summary>
             /// When true, each downloaded record is also collected as a measurement and written to
             /// a Json file named after the device serial, which is read before the download.
@@ -59,12 +55,6 @@ namespace NorneMex.UI
             private bool createJsonLogOfRecords = false;
             private string deviceSerial;
             private JsonRecord jsonFileRec;
-
-            #endregion Properties
-
-            #region Methods
-
-            #region Private Methods
 
             private Json.Record record;
 
@@ -103,9 +93,7 @@ namespace NorneMex.UI
             private ManualResetEventSlim pbViewerShown = new ManualResetEventSlim(false);
             private CsvLog log = new CsvLog();
 
-            #endregion Private Methods
-
-            #endregion Methods
+            #endregion Fields
 
             #region Constructors
 
